@@ -27,31 +27,31 @@ public sealed class InventorySerializer : TypeModel
 		// zero round-trips without taking space.
 		if (uniqueID != 0)
 		{
-			ProtoWriter.WriteFieldHeader(1, WireType.Varint, dest);
+			ProtoWriter.WriteFieldHeader(1, WireType.Variant, dest);
 			ProtoWriter.WriteInt32(uniqueID, dest);
 		}
 		byte level = obj._level;
 		if (level != 0)
 		{
-			ProtoWriter.WriteFieldHeader(2, WireType.Varint, dest);
+			ProtoWriter.WriteFieldHeader(2, WireType.Variant, dest);
 			ProtoWriter.WriteByte(level, dest);
 		}
 		short count = obj._count;
 		if (count != 0)
 		{
-			ProtoWriter.WriteFieldHeader(3, WireType.Varint, dest);
+			ProtoWriter.WriteFieldHeader(3, WireType.Variant, dest);
 			ProtoWriter.WriteInt16(count, dest);
 		}
 		int code = obj._code;
 		if (code != 0)
 		{
-			ProtoWriter.WriteFieldHeader(4, WireType.Varint, dest);
+			ProtoWriter.WriteFieldHeader(4, WireType.Variant, dest);
 			ProtoWriter.WriteInt32(code, dest);
 		}
 		short durability = obj._durability;
 		if (durability != 0)
 		{
-			ProtoWriter.WriteFieldHeader(5, WireType.Varint, dest);
+			ProtoWriter.WriteFieldHeader(5, WireType.Variant, dest);
 			ProtoWriter.WriteInt16(durability, dest);
 		}
 	}
@@ -170,13 +170,13 @@ public sealed class InventorySerializer : TypeModel
 		int currentUniqueID = obj.CurrentUniqueID;
 		if (currentUniqueID != 0)
 		{
-			ProtoWriter.WriteFieldHeader(2, WireType.Varint, dest);
+			ProtoWriter.WriteFieldHeader(2, WireType.Variant, dest);
 			ProtoWriter.WriteInt32(currentUniqueID, dest);
 		}
 		int gold = obj._gold;
 		if (gold != 0)
 		{
-			ProtoWriter.WriteFieldHeader(3, WireType.Varint, dest);
+			ProtoWriter.WriteFieldHeader(3, WireType.Variant, dest);
 			ProtoWriter.WriteInt32(gold, dest);
 		}
 	}
@@ -242,7 +242,7 @@ public sealed class InventorySerializer : TypeModel
 					SubItemToken token = ProtoReader.StartSubItem(source);
 					// Each slot is read from null, so it is always a fresh ItemSlot and never an
 					// existing one.
-					ItemSlot item = InventorySerializer.Read(null, source);
+					ItemSlot item = InventorySerializer.Read((ItemSlot)null, source);
 					ProtoReader.EndSubItem(token, source);
 					slots.Add(item);
 				}
@@ -268,7 +268,7 @@ public sealed class InventorySerializer : TypeModel
 		// Returns -1 for a type not in the list.
 		return Array.IndexOf<Type>(InventorySerializer.knownTypes, type);
 	}
-	protected internal override void Serialize(int key, object value, ProtoWriter dest)
+	protected override void Serialize(int key, object value, ProtoWriter dest)
 	{
 		switch (key)
 		{
@@ -283,7 +283,7 @@ public sealed class InventorySerializer : TypeModel
 			return;
 		}
 	}
-	protected internal override object Deserialize(int key, object value, ProtoReader source)
+	protected override object Deserialize(int key, object value, ProtoReader source)
 	{
 		switch (key)
 		{
