@@ -86,8 +86,7 @@ public sealed class InventorySerializer : TypeModel
 									obj = new ItemSlot();
 									ProtoReader.NoteObject(obj, source);
 								}
-								short durability = source.ReadInt16();
-								obj._durability = durability;
+								obj._durability = source.ReadInt16();
 							}
 						}
 						else
@@ -97,8 +96,7 @@ public sealed class InventorySerializer : TypeModel
 								obj = new ItemSlot();
 								ProtoReader.NoteObject(obj, source);
 							}
-							int code = source.ReadInt32();
-							obj._code = code;
+							obj._code = source.ReadInt32();
 						}
 					}
 					else
@@ -108,8 +106,7 @@ public sealed class InventorySerializer : TypeModel
 							obj = new ItemSlot();
 							ProtoReader.NoteObject(obj, source);
 						}
-						short count = source.ReadInt16();
-						obj._count = count;
+						obj._count = source.ReadInt16();
 					}
 				}
 				else
@@ -119,8 +116,7 @@ public sealed class InventorySerializer : TypeModel
 						obj = new ItemSlot();
 						ProtoReader.NoteObject(obj, source);
 					}
-					byte level = source.ReadByte();
-					obj._level = level;
+					obj._level = source.ReadByte();
 				}
 			}
 			else
@@ -130,8 +126,7 @@ public sealed class InventorySerializer : TypeModel
 					obj = new ItemSlot();
 					ProtoReader.NoteObject(obj, source);
 				}
-				int uniqueID = source.ReadInt32();
-				obj.UniqueID = uniqueID;
+				obj.UniqueID = source.ReadInt32();
 			}
 		}
 		// An empty message still yields an object, so a stream carrying only default values reads
@@ -205,8 +200,7 @@ public sealed class InventorySerializer : TypeModel
 							obj = new InventoryData();
 							ProtoReader.NoteObject(obj, source);
 						}
-						int gold = source.ReadInt32();
-						obj._gold = gold;
+						obj._gold = source.ReadInt32();
 					}
 				}
 				else
@@ -216,8 +210,7 @@ public sealed class InventorySerializer : TypeModel
 						obj = new InventoryData();
 						ProtoReader.NoteObject(obj, source);
 					}
-					int currentUniqueID = source.ReadInt32();
-					obj.CurrentUniqueID = currentUniqueID;
+					obj.CurrentUniqueID = source.ReadInt32();
 				}
 			}
 			else
