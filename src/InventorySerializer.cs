@@ -149,17 +149,13 @@ public sealed class InventorySerializer : TypeModel
 		// becoming an empty list.
 		if (slots != null)
 		{
-			using (List<ItemSlot>.Enumerator enumerator = slots.GetEnumerator())
+			foreach (ItemSlot current in slots)
 			{
-				while (enumerator.MoveNext())
-				{
-					ItemSlot current = enumerator.Current;
-					// Each slot is written length-prefixed under field 1, one header per element.
-					ProtoWriter.WriteFieldHeader(1, WireType.String, dest);
-					SubItemToken token = ProtoWriter.StartSubItem(current, dest);
-					InventorySerializer.Write(current, dest);
-					ProtoWriter.EndSubItem(token, dest);
-				}
+				// Each slot is written length-prefixed under field 1, one header per element.
+				ProtoWriter.WriteFieldHeader(1, WireType.String, dest);
+				SubItemToken token = ProtoWriter.StartSubItem(current, dest);
+				InventorySerializer.Write(current, dest);
+				ProtoWriter.EndSubItem(token, dest);
 			}
 		}
 		int currentUniqueID = obj.CurrentUniqueID;
