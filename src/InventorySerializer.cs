@@ -222,7 +222,7 @@ public sealed class InventorySerializer : TypeModel
 				{
 					slots = new List<ItemSlot>();
 				}
-				int fieldNumber2 = source.FieldNumber;
+				int slotsFieldNumber = source.FieldNumber;
 				// Consecutive repeated field-1 headers are read in this loop, and field 1
 				// appearing again later in the stream re-enters this branch and appends to the
 				// same list, so slots are never replaced by a later block.
@@ -235,7 +235,7 @@ public sealed class InventorySerializer : TypeModel
 					ProtoReader.EndSubItem(token, source);
 					slots.Add(item);
 				}
-				while (source.TryReadFieldHeader(fieldNumber2));
+				while (source.TryReadFieldHeader(slotsFieldNumber));
 				// Slots is reassigned only when the list was newly created here; when obj already
 				// had a list, items were appended to it in place.
 				list = ((list == slots) ? null : slots);
